@@ -4,7 +4,6 @@ public class NianShou_Attack : StateMachineBehaviour
 {
     private GameObject player;
     private Vector3 offest1, offest;
-    private Vector3 target;
     /// <summary>
     /// Resetting "attack" to 0 on entry lets the next attack number act as a fresh trigger.
     /// </summary>
@@ -16,7 +15,7 @@ public class NianShou_Attack : StateMachineBehaviour
     // OnStateUpdate is called on each Update frame between OnStateEnter and OnStateExit callbacks
     override public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        offest1 = (target - animator.transform.position).normalized;
+        offest1 = (player.transform.position - animator.transform.position).normalized;
         offest = new Vector3(offest1.x, 0, offest1.z);
         // Turn rate is 150 degrees per second: a 75 degree gap gives t = 0.5, so the Slerp
         // fraction is deltaTime / 0.5.
