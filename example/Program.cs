@@ -337,6 +337,7 @@ static class Program
             j.FrontPos = Thing("FrontPos", arm.transform, new Vector3(0, 0, 2.5f)).transform;
         });
         bossAni = arm.AddComponent<Animator>();
+        bossAni.AddParameter("attack", typeof(int));
         bossAni.AddState("Idel", "Attack1F,Attack3F,Attack5F", new JiXieNvHuang_Idel());
         bossAni.AddState("Move", "", new JiXieHuangHou_MOVE { StateCount = 6 });
         bossAni.AddTransition("Idel", "Move", a => a.stateTime > 1);

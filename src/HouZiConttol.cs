@@ -209,7 +209,7 @@ public class HouZiConttol : MonoBehaviour
 
     /// <summary>
     /// Only positive damage flashes the Volume, but the death check runs on every call, including
-    /// shielded ones.
+    /// shielded ones, until the player is dead.
     /// </summary>
     public void Hurt(int x)
     {
@@ -218,7 +218,7 @@ public class HouZiConttol : MonoBehaviour
             Volum.GetComponent<UnityEngine.Rendering.Volume>().weight = 1;
         }
         LoseHealth(x);
-        if (currentHealth <= 0)
+        if (currentHealth <= 0 && !IsDead)
         {
             Lose.SetActive(true);
             // Setting speed to 0 is backup only; IsDead already skips all movement in Update.

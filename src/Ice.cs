@@ -26,9 +26,8 @@ public class Ice : MonoBehaviour
         transform.gameObject.GetComponent<Rigidbody>().velocity = transform.forward * speed;
 
         offest1 = (player.transform.position - transform.position).normalized;
-        // Uses the bullet's world height as the Y of a unit direction, so the aim tilts more the
-        // higher the bullet flies.
-        offest = new Vector3(offest1.x, transform.position.y, offest1.z);
+        // Aims straight at the player, height included.
+        offest = new Vector3(offest1.x, offest1.y, offest1.z);
         float AngleBulletToPlayer = Vector3.Angle(transform.forward, offest);
 
         // Divides the angle by 30 so the turn rate grows as the angle shrinks; for example, at 30

@@ -11,9 +11,7 @@ public class JiXieNvHuang_Idel : StateMachineBehaviour
     override public void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         JXNH = GameObject.FindGameObjectWithTag("Boss");
-        // Writes "attack" as a float, while the move state writes it as an integer; the Animator
-        // parameter type must match one of them.
-        animator.SetFloat("attack", 0f);
+        animator.SetInteger("attack", 0);
         JXNH.GetComponent<Move>().SetSpeed(0.01f);
     }
 

@@ -10,7 +10,7 @@ public class Move : MonoBehaviour
     private Vector3 offest;
     private Vector3 target;
     private Vector3 offest2;
-    private float angleSpeed = 150;
+    private float angleSpeed = 1;
     private float allSpeed = 1;
 
     // Start is called before the first frame update
@@ -33,8 +33,7 @@ public class Move : MonoBehaviour
 
         float AngleBulletToPlayer = Vector3.Angle(transform.forward, offest);
 
-        // With angleSpeed at 150 the divisor is 22500, so any angle below about 22 degrees snaps
-        // straight to the player.
+        // At full speed it turns 150 degrees per second; SetSpeed scales that.
         if (AngleBulletToPlayer / (150 * angleSpeed) < 0.001f)
         {
             transform.forward = offest;

@@ -110,9 +110,8 @@ public class NianShou : MonoBehaviour
         {
             for (int i = 0; i < Change+1; i++)
             {
-                // Steps of 120 degrees: 3 arrows make an even ring, but with 4 the fourth overlaps
-                // the first at 360.
-                Instantiate(SanSheJianTou, BigFierBallPos.position, BigFierBallPos.rotation).transform.Rotate(Vector3.up*120*i);
+                // The arrows make an even ring: 120 degrees apart for 3, 90 for 4.
+                Instantiate(SanSheJianTou, BigFierBallPos.position, BigFierBallPos.rotation).transform.Rotate(Vector3.up*(360/(Change+1))*i);
             }
         }
     }

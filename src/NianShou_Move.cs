@@ -17,7 +17,7 @@ public class NianShou_Move : StateMachineBehaviour
         anglespeed = 150;
         player = GameObject.FindGameObjectWithTag("Player");
         target = new Vector3(Random.Range(-50, 50), 0, Random.Range(-50, 50)) + player.transform.position;
-        changeTime = Random.Range(4, 5);
+        changeTime = Random.Range(4f, 5f);
     }
 
     // OnStateUpdate is called on each Update frame between OnStateEnter and OnStateExit callbacks
@@ -27,9 +27,9 @@ public class NianShou_Move : StateMachineBehaviour
         offest = new Vector3(offest1.x, 0, offest1.z);
 
 
-        // This local t is the turn time at 150 degrees per second and shadows the timer field;
-        // this.t below is the timer.
-        float t = Vector3.Angle(animator.transform.forward, offest) / 150;
+        // This local t is the turn time at anglespeed degrees per second and shadows the timer
+        // field; this.t below is the timer.
+        float t = Vector3.Angle(animator.transform.forward, offest) / anglespeed;
 
         if (t < 0.001f)
         {

@@ -125,12 +125,12 @@ public class ProjectileTests : Frames
         Program.BuildJiXieHuangHou();
         var arm = Program.boss.transform.GetChild(0).GetComponent<JXHH_ARM>();
         Object.Destroy(Program.boss);
-        var shot = Object.Instantiate(arm.ZiMu, new Vector3(0, 0, 30), Quaternion.Euler(0, 200, 0));
+        var shot = Object.Instantiate(arm.ZiMu, new Vector3(0, 3, 30), Quaternion.Euler(0, 200, 0));
         var arrow = Object.Instantiate(arm.ZhuiZong, new Vector3(20, 0, 0), Quaternion.identity);
         var body = shot.GetComponent<Rigidbody>();
         World.Run(1.1f);
         Assert.Equal(2, Clones("Collis").Length);
-        Assert.True(Vector3.Angle(Flat(Program.hero.transform.position - shot.transform.position), shot.transform.forward) < 1);
+        Assert.True(Vector3.Angle(Program.hero.transform.position - shot.transform.position, shot.transform.forward) < 1);
         World.Run(0.4f);
         Assert.True(Vector3.Angle(Flat(Program.hero.transform.position - arrow.transform.position), arrow.transform.forward) < 3);
         Assert.Equal(0, arrow.transform.forward.y, 0.001f);
@@ -305,12 +305,15 @@ public class QueenTests : Frames
         Until(() => ani.stateName == "Move", 0.6f);
         World.Step();
         Assert.True(body.velocity.magnitude > 1);
+        World.Run(1.3f);
         var to = Program.hero.transform.position - Program.boss.transform.position;
         Assert.True(Vector3.Angle(Flat(to), Program.boss.transform.forward) < 2);
-        World.Run(1.9f);
+        World.Run(0.6f);
         Assert.Equal("Move", ani.stateName);
         Until(() => ani.stateName != "Move", 0.2f);
         Assert.Matches("^Attack[1-5]$", ani.stateName);
+        Until(() => ani.stateName == "Idel", 3.1f);
+        Assert.Equal(0, ani.GetInteger("attack"));
     }
 }
 

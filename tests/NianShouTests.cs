@@ -131,7 +131,7 @@ public class NianShouTests : Frames
     {
         World.Run(3.9f);
         Assert.Equal("Move", Program.bossAni.stateName);
-        Until(() => Program.bossAni.stateName != "Move", 0.2f);
+        Until(() => Program.bossAni.stateName != "Move", 1.2f);
         Assert.Matches("^Attack[1-4]$", Program.bossAni.stateName);
         Assert.Equal(0, Program.bossAni.GetInteger("attack"));
     }

@@ -26,6 +26,7 @@ namespace UnityEngine
         }
 
         Dictionary<string, float> parameters = new Dictionary<string, float>();
+        Dictionary<string, System.Type> types = new Dictionary<string, System.Type>();
         List<State> states = new List<State>();
         List<(string from, string to, System.Func<Animator, bool> when, string trigger)> transitions = new List<(string, string, System.Func<Animator, bool>, string)>();
         State current;
@@ -33,13 +34,26 @@ namespace UnityEngine
         public string stateName => current?.name;
         public float stateTime { get; private set; }
 
-        public void SetTrigger(string name) => parameters[name] = 1;
-        public void SetBool(string name, bool value) => parameters[name] = value ? 1 : 0;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public void SetFloat(string name, float value) => parameters[name] = value;
+        public void SetTrigger(string name) => Set(name, typeof(bool), 1);
+        public void SetBool(string name, bool value) => Set(name, typeof(bool), value ? 1 : 0);
+        public void SetInteger(string name, int value) => Set(name, typeof(int), value);
+        public void SetFloat(string name, float value) => Set(name, typeof(float), value);
         public bool GetBool(string name) => GetFloat(name) != 0;
         public int GetInteger(string name) => (int)GetFloat(name);
         public float GetFloat(string name) => parameters.TryGetValue(name, out var v) ? v : 0;
+
+        void Set(string name, System.Type type, float value)
+        {
+            if (types.TryGetValue(name, out var declared) && declared != type)
+            {
+                Debug.Log("Animator " + name + " is " + declared.Name + ", not " + type.Name + ": left unchanged");
+                return;
+            }
+            parameters[name] = value;
+        }
+
+        // A parameter the controller declares with its type; a setter of another type leaves it unchanged.
+        public void AddParameter(string name, System.Type type) => types[name] = type;
 
         public void Play(string stateName) => Enter(states.First(s => s.name == stateName));
 

@@ -135,6 +135,8 @@ namespace UnityEngine
         // The upper bound is excluded.
         public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
 
+        public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
+
         public static float value => (float)random.NextDouble();
     }
 }
