@@ -50,7 +50,7 @@ public class Move : MonoBehaviour
             // boss slows as it arrives.
             float dis = Mathf.Clamp(Vector3.Distance(player.transform.position + target, this.transform.position), 0, 10);
 
-            transform.gameObject.GetComponent<Rigidbody>().velocity = new Vector3(offest2.x, 0, offest2.z).normalized * dis * allSpeed; ;
+            transform.gameObject.GetComponent<Rigidbody>().velocity = new Vector3(offest2.x, 0, offest2.z).normalized * dis * allSpeed;
 
         }
         else

@@ -139,13 +139,13 @@ public class NianShou : MonoBehaviour
     public void LoseHealth(int x)
     {
         currentHealth -= x;
-        HealthSL.value = (float)currentHealth;
+        HealthSL.value = currentHealth;
     }
 
     public void AddHealth(int x)
     {
         currentHealth += x;
-        HealthSL.value = (float)currentHealth;
+        HealthSL.value = currentHealth;
     }
 
     private void OnCollisionEnter(Collision collision)

@@ -128,10 +128,10 @@ public class ShaChong : MonoBehaviour
             // The damage text is parented to damPos, faces the camera and is removed after 0.4
             // seconds.
             var a = Instantiate(dam, damPos);
-            a.GetComponent<Text>().text = "-"+collision.gameObject.gameObject.GetComponent<Destory>().dam.ToString();
+            a.GetComponent<Text>().text = "-"+collision.gameObject.GetComponent<Destory>().dam.ToString();
             a.transform.LookAt(Camera.main.transform);
             Destroy(a, 0.4f);
-            LoseHealth(collision.gameObject.gameObject.GetComponent<Destory>().dam);
+            LoseHealth(collision.gameObject.GetComponent<Destory>().dam);
             // isChange makes the phase change happen only once, on the first hit that drops health
             // below half.
             if(currentHealth < maxHealth/2 && !isChange)

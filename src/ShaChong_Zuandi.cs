@@ -20,7 +20,7 @@ public class ShaChong_Zuandi : StateMachineBehaviour
     // OnStateUpdate is called on each Update frame between OnStateEnter and OnStateExit callbacks
     override public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        animator.gameObject.GetComponent<Rigidbody>().velocity = (new Vector3(offest2.x, 0, offest2.z).normalized * 15); ;
+        animator.gameObject.GetComponent<Rigidbody>().velocity = new Vector3(offest2.x, 0, offest2.z).normalized * 15;
         offest1 = (player.transform.position - animator.transform.position).normalized;
         offest = new Vector3(offest1.x, 0, offest1.z);
         // The later assignment in the distance check wins, so this speed only holds when that
