@@ -42,7 +42,7 @@ public class QiShi_Move : StateMachineBehaviour
         offest = new Vector3(offest1.x, 0, offest1.z);
 
 
-        float t = Vector3.Angle(animator.transform.forward, offest) / 150;
+        float t = Vector3.Angle(animator.transform.forward, offest) / anglespeed;
 
         if (t < 0.001f)
         {
