@@ -23,9 +23,7 @@ public class GhostItem : MonoBehaviour
                 // k drops from about 1 toward 0 when deleteTime was set duration seconds ahead,
                 // and it drives the shader float "CC".
                 float k = a / duration; 
-                float mMat = meshRenderer.material.GetFloat("CC");
-                mMat = k;
-                meshRenderer.material.SetFloat("CC", mMat);
+                meshRenderer.material.SetFloat("CC", k);
             }
         }
     }

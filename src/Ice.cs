@@ -10,7 +10,6 @@ public class Ice : MonoBehaviour
     public float Time2;
     public GameObject Collis;
     private GameObject player;
-    private Vector3 offest1;
     private Vector3 offest;
     private float speed;
 
@@ -25,9 +24,8 @@ public class Ice : MonoBehaviour
     {
         transform.gameObject.GetComponent<Rigidbody>().velocity = transform.forward * speed;
 
-        offest1 = (player.transform.position - transform.position).normalized;
         // Aims straight at the player, height included.
-        offest = new Vector3(offest1.x, offest1.y, offest1.z);
+        offest = (player.transform.position - transform.position).normalized;
         float AngleBulletToPlayer = Vector3.Angle(transform.forward, offest);
 
         // Divides the angle by 30 so the turn rate grows as the angle shrinks; for example, at 30
