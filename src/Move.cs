@@ -31,16 +31,16 @@ public class Move : MonoBehaviour
         offest = new Vector3(offest1.x, 0, offest1.z);
         transform.gameObject.GetComponent<Rigidbody>().velocity = offest*2;
 
-        float AngleBulletToPlayer = Vector3.Angle(transform.forward, offest);
+        float AngleToPlayer = Vector3.Angle(transform.forward, offest);
 
         // At full speed it turns 150 degrees per second; SetSpeed scales that.
-        if (AngleBulletToPlayer / (150 * angleSpeed) < 0.001f)
+        if (AngleToPlayer / (150 * angleSpeed) < 0.001f)
         {
             transform.forward = offest;
         }
         else
         {
-            transform.forward = Vector3.Slerp(transform.forward, offest, Time.deltaTime / (AngleBulletToPlayer / (150 * angleSpeed))).normalized;
+            transform.forward = Vector3.Slerp(transform.forward, offest, Time.deltaTime / (AngleToPlayer / (150 * angleSpeed))).normalized;
         }
 
         if (Vector3.Distance(player.transform.position + target, this.transform.position) > 2)
